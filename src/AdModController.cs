@@ -1,0 +1,86 @@
+using GoogleMobileAds.Api;
+using UnityEngine;
+using UnityEngine.UI;
+using GoogleMobileAds.Api;
+
+public class AdModController : MonoBehaviour
+{
+	public static AdModController instance;
+	private InterstitialAd interstitial;
+	private BannerView bannerViewBot, bannerViewMid;
+	private AdRequest request;
+
+	string idBanner = "YOUR_ADMOB_BANNER_UNIT_ID";
+	string idInterstitial = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+	
+
+	void Awake ()
+	{
+		// Keeps a single instance across scene loads; a later copy destroys itself at once, so
+		// only the first one ever requests ads.
+		if (instance) {
+			DestroyImmediate (gameObject);
+		} else {
+			DontDestroyOnLoad (gameObject);
+			instance = this;
+		}
+	}
+
+	// Use this for initialization
+	void Start ()
+	{
+		// Any nonzero REMOVE_ADS value skips both requests, leaving the ad fields null so the show
+		// and hide calls do nothing.
+		if (PlayerPrefs.GetInt ("REMOVE_ADS", 0) == 0) {
+			RequestInterstitial ();
+			RequestBannerTop();
+		}
+	}
+
+	//reference ads full
+	public void RequestInterstitial ()
+	{
+		// Each call builds a fresh interstitial, so call it again after showing to have one ready.
+		this.interstitial = new InterstitialAd (idInterstitial);
+		AdRequest request = new AdRequest.Builder ().Build ();
+
+		this.interstitial.LoadAd (request);
+	}
+
+	//show ads 
+	public void ShowInterstitial ()
+	{
+		if (this.interstitial != null) {
+			if (this.interstitial.IsLoaded ()) {
+				interstitial.Show ();
+			} else {
+				Debug.Log ("Interstitial isn't Loaded !");
+			}
+		}
+	}
+
+	public void RequestBannerTop ()
+	{
+		// The banner view and its request are built once; later calls reload the same banner.
+		if (bannerViewBot == null) {
+			this.bannerViewBot = new BannerView (idBanner, AdSize.Banner, AdPosition.Bottom);
+			request = new AdRequest.Builder ().Build ();
+		}
+		this.bannerViewBot.LoadAd (request);
+	}
+	
+
+	public void HideTop ()
+	{
+		if (this.bannerViewBot != null) {
+			this.bannerViewBot.Hide ();
+		}
+	}
+
+	public void ShowTop ()
+	{	
+		if (this.bannerViewBot != null) {
+			this.bannerViewBot.Show ();
+		}
+	}
+}
