@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class GameOverController : MonoBehaviour
+{
+	// Game overs since the game started.
+	public static int counter = 0;
+}
