@@ -53,6 +53,7 @@ public class AdModController : MonoBehaviour
 		if (this.interstitial != null) {
 			if (this.interstitial.IsLoaded ()) {
 				interstitial.Show ();
+				RequestInterstitial ();
 			} else {
 				Debug.Log ("Interstitial isn't Loaded !");
 			}

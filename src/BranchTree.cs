@@ -51,9 +51,9 @@ public class BranchTree : MonoBehaviour
 
 	public void ResetImg ()
 	{
+		id = GameController.instance.idButtress;
 		Sprite sp = Resources.Load <Sprite>("Image/GamePage/buttressBrand/" + id) as Sprite;
 		GetComponent<Image> ().sprite = sp;
-		id = GameController.instance.idButtress;
 	}
 
 	// Update is called once per frame

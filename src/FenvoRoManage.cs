@@ -33,9 +33,8 @@ public class FenvoRoManage
 
 	public static void WatchVungLe (bool isSound)
 	{
-		// Sound is set after play starts.
-		VungleAndroid.playAd (false, string.Empty);
 		VungleAndroid.setSoundEnabled (isSound);
+		VungleAndroid.playAd (false, string.Empty);
 	}
 
 	public static IEnumerator ShareGame (Texture2D MyImage, string title, string subject, string text)

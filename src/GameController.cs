@@ -252,6 +252,14 @@ public class GameController : MonoBehaviour {
 			gameOver.SetActive (false);
 			gamePlay.SetActive (false);
 			shop.SetActive (true);
+			foreach (ButtressItem item in shop.GetComponentsInChildren<ButtressItem> (true)) {
+				item.getCOmponent ();
+				item.SetImage ();
+			}
+			foreach (ClimberItem item in shop.GetComponentsInChildren<ClimberItem> (true)) {
+				item.getCOmponent ();
+				item.SetImage ();
+			}
 
 		} else if(nameScene.StartsWith("PLAY")) {
 			gameOver.SetActive (false);
@@ -464,7 +472,7 @@ public class GameController : MonoBehaviour {
 		if (0 - tempBranch.localPosition.y < 150) {
 			_string = !isLeft;
 			Cam = 0;
-		} else if (tempBranch.localPosition.y - curDistance < 100) {
+		} else if (curDistance + tempBranch.localPosition.y < 100) {
 			Cam = _string ? 1 : 2;
 			_point.transform.localPosition = new Vector3 (-65, 750 - 80);
 		}
