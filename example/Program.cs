@@ -2,6 +2,7 @@
 // turns typed commands into what the player does.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,7 +14,7 @@ public class Scene
 	public Cloud cloud;
 	public GameObject myads;
 	// Pieces that touch the climber now, so each touch is sent once.
-	readonly System.Collections.Generic.HashSet<Transform> touching = new System.Collections.Generic.HashSet<Transform> ();
+	readonly HashSet<Transform> touching = new HashSet<Transform> ();
 
 	static GameObject Make (string name, Transform parent, params Type[] components)
 	{
@@ -57,14 +58,14 @@ public class Scene
 		foreach (string n in new[] { "bo rua", "khi", "lon", "cua", "meo", "oc sen", "rua", "ca sau", "rong" }) {
 			Resources.Add ("con vat/" + n + "/" + n, Make (n, null, typeof (Animator)));
 		}
-		for (int i = 0; i <= 9; i++) {
-			if (i > 0 && i <= 7) {
+		for (int i = 0; i <= 7; i++) {
+			Art ("Image/ButtressShop/" + i);
+			if (i > 0) {
 				Art ("Image/GamePage/buttressBrand/" + i);
 				Art ("Image/GamePage/buttressMain/" + i);
 			}
-			if (i <= 7) {
-				Art ("Image/ButtressShop/" + i);
-			}
+		}
+		for (int i = 1; i <= 9; i++) {
 			Art ("Image/ClimberShop/" + i + "_1");
 			Art ("Image/ClimberShop/" + i + "_2");
 		}
@@ -95,7 +96,7 @@ public class Scene
 		GameController g = s.game = Make ("GameController", null, typeof (AppjoltUnity), typeof (GameController)).GetComponent<GameController> ();
 		g.bg = Make ("bg", null, typeof (Image)).GetComponent<Image> ();
 		g.listBG = Enumerable.Range (0, 5).Select (i => new Sprite { name = "Background/" + i }).ToArray ();
-		g.bgRun = new[] { "Trunk0", "Trunk1", "Sao0", "Sao1" }.Select ((n, i) => Make (n, null, typeof (Image)).transform).ToArray ();
+		g.bgRun = new[] { "Trunk0", "Trunk1", "Sao0", "Sao1" }.Select (n => Make (n, null, typeof (Image)).transform).ToArray ();
 		g.bgRun [1].localPosition = g.bgRun [3].localPosition = new Vector3 (0, 1280);
 		g.gamePlay = Make ("gamePlay", null);
 		g.gameOver = Make ("gameOver", null);
@@ -203,7 +204,11 @@ public class Scene
 		Console.WriteLine ("commands: frames N, tap, back, screen NAME, close, rate ID, submit N, rank, video on|off, share, share image, quit");
 		string line;
 		while (!Application.quit && (line = Console.ReadLine ()) != null && line.Trim () != "quit") {
-			scene.Command (line);
+			try {
+				scene.Command (line);
+			} catch (FormatException) {
+				Console.WriteLine ("a number is wanted: " + line);
+			}
 			Console.WriteLine (scene.State ());
 		}
 	}

@@ -27,7 +27,7 @@ namespace UnityEngine
 
 		public static void DestroyImmediate (Object o)
 		{
-			Engine.Remove (o as GameObject ?? ((Component) o).gameObject);
+			Engine.Remove ((GameObject) o);
 		}
 
 		public static void DontDestroyOnLoad (Object o)
@@ -36,8 +36,7 @@ namespace UnityEngine
 
 		public static Object Instantiate (Object original)
 		{
-			GameObject go = original as GameObject;
-			return go == null ? original : go.Clone (null);
+			return ((GameObject) original).Clone (null);
 		}
 	}
 
@@ -234,7 +233,7 @@ namespace UnityEngine
 			now.ForEach (s => s.Message ("Update"));
 			now.ForEach (s => s.Message ("OnGUI"));
 			foreach (Object o in doomed.ToList ()) {
-				Remove (o as GameObject ?? ((Component) o).gameObject);
+				Remove ((GameObject) o);
 			}
 			doomed.Clear ();
 			Input.keys.Clear ();
