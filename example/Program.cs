@@ -33,11 +33,14 @@ public class Scene
 		return go;
 	}
 
-	// A shop item with the tick, diamond badge and icon that the item scripts look up.
-	static void Item (GameObject item)
+	// A shop item with the tick, diamond badge (where it has a price) and icon that the item
+	// scripts look up.
+	static void Item (GameObject item, bool price)
 	{
 		Make ("tick", item.transform);
-		Make ("diamond", item.transform);
+		if (price) {
+			Make ("diamond", item.transform);
+		}
 		Make ("icon", item.transform, typeof (Image));
 	}
 
@@ -78,10 +81,10 @@ public class Scene
 		s.climber = Make ("climber", null, typeof (ClimberScript), typeof (Collider2D)).transform;
 		s.shop = Make ("shop", null).transform;
 		for (int i = 0; i <= 7; i++) {
-			Item (Make ("Buttress" + i, s.shop, typeof (ButtressItem)));
+			Item (Make ("Buttress" + i, s.shop, typeof (ButtressItem)), i > 1);
 		}
 		for (int i = 1; i <= 9; i++) {
-			Item (Make ("Climber" + i, s.shop, typeof (ClimberItem)));
+			Item (Make ("Climber" + i, s.shop, typeof (ClimberItem)), i > 1);
 		}
 		Text score = Make ("score", Make ("scoreHolder", null).transform, typeof (Text)).GetComponent<Text> ();
 		s.cloud = Make ("Cloud", null, typeof (Cloud)).GetComponent<Cloud> ();
@@ -187,8 +190,10 @@ public class Scene
 	public string State ()
 	{
 		var pieces = branchController.Cast<Transform> ().Where (p => p.localPosition.y > -640).Select (p => p.tag + " " + Side (p) + " " + Math.Round (p.localPosition.y));
-		return string.Format ("screen={0} score={1} diamonds={2} speed={3:0.0} side={4} pieces=[{5}] ads={6} {7}",
-			game.nameScene, game.YourScore, game.diamond, GameController.SPEED, Side (climber), string.Join (", ", pieces), LoadMyAds.isShowAd ? "shown" : "off", GUI.drawn);
+		var items = shop.Cast<Transform> ().Select (i => i.name + (i.FindChild ("tick").gameObject.activeSelf ? " tick" : "") + (i.FindChild ("diamond")?.gameObject.activeSelf == true ? " locked" : ""));
+		return string.Format ("screen={0} score={1} diamonds={2} speed={3:0.0} side={4} pieces=[{5}] ads={6} {7}{8}",
+			game.nameScene, game.YourScore, game.diamond, GameController.SPEED, Side (climber), string.Join (", ", pieces), LoadMyAds.isShowAd ? "shown" : "off", GUI.drawn,
+			shop.gameObject.activeSelf ? " shop=[" + string.Join (", ", items) + "]" : "");
 	}
 
 	static string Side (Transform t)
