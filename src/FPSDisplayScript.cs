@@ -13,19 +13,19 @@ public class FPSDisplayScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		timeA = Time.timeSinceLevelLoad;
+		timeA = Time.time;
 		DontDestroyOnLoad (this);
 	}
 
 	// Update is called once per frame
 	void Update ()
 	{
-		if (Time.timeSinceLevelLoad - timeA <= 1) {
+		if (Time.time - timeA <= 1) {
 			fps++;
 		} else {
 			// Adds 1 for the frame that closes the one-second window, which is not counted in fps.
 			lastFPS = fps + 1;
-			timeA = Time.timeSinceLevelLoad;
+			timeA = Time.time;
 			fps = 0;
 		}
 	}

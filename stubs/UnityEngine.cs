@@ -223,7 +223,7 @@ namespace UnityEngine
 		public static void Frame (float deltaTime, Action input)
 		{
 			Time.deltaTime = deltaTime;
-			Time.timeSinceLevelLoad += deltaTime;
+			Time.time += deltaTime;
 			foreach (MonoBehaviour s in scripts.Where (s => !s.started && s.gameObject.activeInHierarchy).ToList ()) {
 				s.started = true;
 				s.Message ("Start");
@@ -247,7 +247,6 @@ namespace UnityEngine
 					Remove (s.gameObject);
 				}
 			}
-			Time.timeSinceLevelLoad = 0;
 		}
 
 		internal static void Remove (GameObject go)
@@ -334,7 +333,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
+		public static float time { get; internal set; }
 	}
 
 	public enum KeyCode { Escape }
