@@ -1,7 +1,6 @@
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
-using GoogleMobileAds.Api;
 
 public class AdModController : MonoBehaviour
 {
@@ -42,9 +41,7 @@ public class AdModController : MonoBehaviour
 	{
 		// Each call builds a fresh interstitial, so call it again after showing to have one ready.
 		this.interstitial = new InterstitialAd (idInterstitial);
-		AdRequest request = new AdRequest.Builder ().Build ();
-
-		this.interstitial.LoadAd (request);
+		this.interstitial.LoadAd (new AdRequest.Builder ().Build ());
 	}
 
 	//show ads 

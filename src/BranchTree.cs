@@ -16,8 +16,7 @@ public class BranchTree : MonoBehaviour
 			if (GameController.instance != null) {
 				id = GameController.instance.idButtress;
 			}
-			Sprite sp = Resources.Load <Sprite>("Image/GamePage/buttressBrand/" + id) as Sprite;
-			GetComponent<Image> ().sprite = sp;
+			GetComponent<Image> ().sprite = Resources.Load <Sprite>("Image/GamePage/buttressBrand/" + id);
 		} else {
 			posiX = 65;
 		}
@@ -45,15 +44,14 @@ public class BranchTree : MonoBehaviour
 			transform.localScale = new Vector3 (-1,1,1);
 		} else {
 			transform.localPosition = new Vector3 (-118, 750);
-			transform.localScale = new Vector3 (1,1,1);
+			transform.localScale = Vector3.one;
 		}
 	}
 
 	public void ResetImg ()
 	{
 		id = GameController.instance.idButtress;
-		Sprite sp = Resources.Load <Sprite>("Image/GamePage/buttressBrand/" + id) as Sprite;
-		GetComponent<Image> ().sprite = sp;
+		GetComponent<Image> ().sprite = Resources.Load <Sprite>("Image/GamePage/buttressBrand/" + id);
 	}
 
 	// Update is called once per frame

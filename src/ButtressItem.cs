@@ -42,12 +42,10 @@ public class ButtressItem : MonoBehaviour
 		if (idButtress > 1) {
 			if (CusstomSelection.OPEN_BUTTRESS [idButtress - 1]) {
 				_diamond.SetActive (false);
-				Sprite sp =  Resources.Load <Sprite>("Image/ButtressShop/" + idButtress) as Sprite;
-				_icon.sprite = sp;
+				_icon.sprite = Resources.Load <Sprite>("Image/ButtressShop/" + idButtress);
 			} else {
 				_diamond.SetActive (true);
-				Sprite sp =  Resources.Load <Sprite>("Image/ButtressShop/" + 0) as Sprite;
-				_icon.sprite = sp;
+				_icon.sprite = Resources.Load <Sprite>("Image/ButtressShop/" + 0);
 			}
 		}
 	}

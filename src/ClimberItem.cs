@@ -37,12 +37,10 @@ public class ClimberItem : MonoBehaviour
 		if (idClimber != 1) {
 			if (CusstomSelection.OPEN_CLIMBER [idClimber - 1]) {
 				_diamond.SetActive (false);
-				Sprite sp = Resources.Load <Sprite>("Image/ClimberShop/" + idClimber + "_1") as Sprite;
-				_icon.sprite = sp;
+				_icon.sprite = Resources.Load <Sprite>("Image/ClimberShop/" + idClimber + "_1");
 			} else {
 				_diamond.SetActive (true);
-				Sprite sp = Resources.Load <Sprite>("Image/ClimberShop/" + idClimber + "_2") as Sprite;
-				_icon.sprite = sp;
+				_icon.sprite = Resources.Load <Sprite>("Image/ClimberShop/" + idClimber + "_2");
 			}
 		}
 	}

@@ -102,7 +102,7 @@ public class GameController : MonoBehaviour {
 		//NHAY VO MAN HINH PLAY
 		ShowSCREEN ("PLAY");
 
-		bool isShowGuide = PlayerPrefs.GetInt ("ShowGuide", 0) == 0 ? false : true;
+		bool isShowGuide = PlayerPrefs.GetInt ("ShowGuide", 0) != 0;
 		if (!isShowGuide) {
 			isRun = false;
 			PlayerPrefs.SetInt ("ShowGuide", 1);
@@ -290,7 +290,7 @@ public class GameController : MonoBehaviour {
 		if (idButtress == 0) {
 			idButtress = 1;
 			List<int> list = new List<int> ();
-			for (int i = 0; i < 7; i++) {
+			for (int i = 0; i < CusstomSelection.OPEN_BUTTRESS.Length; i++) {
 				if (CusstomSelection.OPEN_BUTTRESS [i]) {
 					list.Add (i + 1);
 				}
@@ -465,7 +465,7 @@ public class GameController : MonoBehaviour {
 		_point.transform.localScale = Vector3.one;
 		_point.transform.localPosition = new Vector3 (-65, 750);
 
-		bool _string = UnityEngine.Random.Range (0, 1250) % 2 == 0 ? true : false;
+		bool _string = UnityEngine.Random.Range (0, 1250) % 2 == 0;
 
 		// If the branch spawner has moved less than 150 since its last branch, the item is put on
 		// the side opposite that branch.
@@ -506,7 +506,7 @@ public class GameController : MonoBehaviour {
 
 		rocket.localPosition = new Vector3 (0, -1000, -5);
 		for (int i = 0; i < 6; i++) {
-			_audios [i].mute = isTurnOnMusic ? false : true;
+			_audios [i].mute = !isTurnOnMusic;
 		}
 		_audios [4].Play ();
 		counterRocket = 0;
