@@ -465,18 +465,18 @@ public class GameController : MonoBehaviour {
 		_point.transform.localScale = Vector3.one;
 		_point.transform.localPosition = new Vector3 (-65, 750);
 
-		bool _string = UnityEngine.Random.Range (0, 1250) % 2 == 0;
+		bool leftPoint = UnityEngine.Random.Range (0, 1250) % 2 == 0;
 
 		// If the branch spawner has moved less than 150 since its last branch, the item is put on
 		// the side opposite that branch.
 		if (0 - tempBranch.localPosition.y < 150) {
-			_string = !isLeft;
+			leftPoint = !isLeft;
 			Cam = 0;
 		} else if (curDistance + tempBranch.localPosition.y < 100) {
-			Cam = _string ? 1 : 2;
+			Cam = leftPoint ? 1 : 2;
 			_point.transform.localPosition = new Vector3 (-65, 750 - 80);
 		}
-		_point.GetComponent<BranchTree>().isLeft = _string;
+		_point.GetComponent<BranchTree>().isLeft = leftPoint;
 	}
 	//Dua ve nhung gia tri ban dau
 	private void RESET_GAME (){
