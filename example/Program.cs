@@ -91,7 +91,7 @@ public class Scene
 		s.cloud.clouds = Enumerable.Range (0, 8).Select (i => Make ("cloud" + i, null).transform).ToArray ();
 		s.cloud.txtScore = score.transform;
 		Make ("FPS", null, typeof (FPSDisplayScript)).GetComponent<FPSDisplayScript> ().textStyle = new GUIStyle ();
-		Make ("AdModController", null, typeof (AdModController));
+		Make ("AdMobController", null, typeof (AdMobController));
 		s.myads = Make ("myads", null);
 		s.myads.SetActive (false);
 		s.myads.AddComponent<LoadMyAds> ();
@@ -172,7 +172,7 @@ public class Scene
 			FenvoRoManage.ShowRank ();
 			break;
 		case "video":
-			FenvoRoManage.WatchVungLe (arg == "on");
+			FenvoRoManage.WatchVungle (arg == "on");
 			break;
 		case "share":
 			IEnumerator share = FenvoRoManage.ShareGame (arg == "image" ? new Texture2D (8, 8) : null, "Tree Climber", "My score", "I scored " + game.bestScore);

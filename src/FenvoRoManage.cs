@@ -31,7 +31,7 @@ public class FenvoRoManage
 		LeaderBoard.LogIn ();
 	}
 
-	public static void WatchVungLe (bool isSound)
+	public static void WatchVungle (bool isSound)
 	{
 		VungleAndroid.setSoundEnabled (isSound);
 		VungleAndroid.playAd (false, string.Empty);

@@ -112,7 +112,7 @@ public class GameController : MonoBehaviour {
 
 		isRemoveAd = PlayerPrefs.GetInt ("REMOVE_ADS", 0);
 		if (isRemoveAd == 0) {
-			AdModController.instance.ShowTop ();
+			AdMobController.instance.ShowTop ();
 		}
 
 		FenvoRoManage.LoginGoogleService ();
@@ -225,10 +225,10 @@ public class GameController : MonoBehaviour {
 					// every third one.
 					if (count == 1) {
 						myads.SetActive (true);
-						AdModController.instance.HideTop ();
+						AdMobController.instance.HideTop ();
 					}
 					if (count % 3 == 0) {
-						AdModController.instance.ShowInterstitial ();
+						AdMobController.instance.ShowInterstitial ();
 					}
 				}
 				Nghieng.localRotation = Quaternion.identity;

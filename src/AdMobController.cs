@@ -2,9 +2,9 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AdModController : MonoBehaviour
+public class AdMobController : MonoBehaviour
 {
-	public static AdModController instance;
+	public static AdMobController instance;
 	private InterstitialAd interstitial;
 	private BannerView bannerViewBot, bannerViewMid;
 	private AdRequest request;
