@@ -32,7 +32,7 @@ public class AdMobController : MonoBehaviour
 		// and hide calls do nothing.
 		if (PlayerPrefs.GetInt ("REMOVE_ADS", 0) == 0) {
 			RequestInterstitial ();
-			RequestBannerTop();
+			RequestBannerBot();
 		}
 	}
 
@@ -57,7 +57,7 @@ public class AdMobController : MonoBehaviour
 		}
 	}
 
-	public void RequestBannerTop ()
+	public void RequestBannerBot ()
 	{
 		// The banner view and its request are built once; later calls reload the same banner.
 		if (bannerViewBot == null) {
@@ -68,14 +68,14 @@ public class AdMobController : MonoBehaviour
 	}
 	
 
-	public void HideTop ()
+	public void HideBot ()
 	{
 		if (this.bannerViewBot != null) {
 			this.bannerViewBot.Hide ();
 		}
 	}
 
-	public void ShowTop ()
+	public void ShowBot ()
 	{	
 		if (this.bannerViewBot != null) {
 			this.bannerViewBot.Show ();

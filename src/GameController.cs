@@ -112,7 +112,7 @@ public class GameController : MonoBehaviour {
 
 		isRemoveAd = PlayerPrefs.GetInt ("REMOVE_ADS", 0);
 		if (isRemoveAd == 0) {
-			AdMobController.instance.ShowTop ();
+			AdMobController.instance.ShowBot ();
 		}
 
 		FenvoRoManage.LoginGoogleService ();
@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour {
 					// every third one.
 					if (count == 1) {
 						myads.SetActive (true);
-						AdMobController.instance.HideTop ();
+						AdMobController.instance.HideBot ();
 					}
 					if (count % 3 == 0) {
 						AdMobController.instance.ShowInterstitial ();
