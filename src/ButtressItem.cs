@@ -7,7 +7,7 @@ public class ButtressItem : MonoBehaviour
 	GameObject _tick, _diamond;
 	Image _icon;
 
-	public void getCOmponent ()
+	public void GetComponents ()
 	{
 		_tick = transform.FindChild ("tick").gameObject;
 		// The id is the single digit at index 8 of the object name; a name shorter than 9
@@ -29,7 +29,7 @@ public class ButtressItem : MonoBehaviour
 
 	public void SetTick ()
 	{
-		if (idButtress == CusstomSelection.idButtress) {
+		if (idButtress == CustomSelection.idButtress) {
 			_tick.SetActive (true);
 		} else {
 			_tick.SetActive (false);
@@ -40,7 +40,7 @@ public class ButtressItem : MonoBehaviour
 	{
 		// Ids 0 and 1 have no price badge and keep their icon as set in the scene.
 		if (idButtress > 1) {
-			if (CusstomSelection.OPEN_BUTTRESS [idButtress - 1]) {
+			if (CustomSelection.OPEN_BUTTRESS [idButtress - 1]) {
 				_diamond.SetActive (false);
 				_icon.sprite = Resources.Load <Sprite>("Image/ButtressShop/" + idButtress);
 			} else {

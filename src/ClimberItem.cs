@@ -7,7 +7,7 @@ public class ClimberItem : MonoBehaviour
 	GameObject _tick, _diamond;
 	Image _icon;
 
-	public void getCOmponent ()
+	public void GetComponents ()
 	{
 		_tick = transform.FindChild ("tick").gameObject;
 		// The id is the single digit at index 7 of the object name.
@@ -25,7 +25,7 @@ public class ClimberItem : MonoBehaviour
 	}
 	public void SetTick ()
 	{
-		if (idClimber == CusstomSelection.idClimber) {
+		if (idClimber == CustomSelection.idClimber) {
 			_tick.SetActive (true);
 		} else {
 			_tick.SetActive (false);
@@ -35,7 +35,7 @@ public class ClimberItem : MonoBehaviour
 	{
 		// Climber 1 has no diamond badge, so it is never switched to a locked look.
 		if (idClimber != 1) {
-			if (CusstomSelection.OPEN_CLIMBER [idClimber - 1]) {
+			if (CustomSelection.OPEN_CLIMBER [idClimber - 1]) {
 				_diamond.SetActive (false);
 				_icon.sprite = Resources.Load <Sprite>("Image/ClimberShop/" + idClimber + "_1");
 			} else {

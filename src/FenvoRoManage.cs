@@ -21,7 +21,7 @@ public class FenvoRoManage
 	public static void SubmitScore (int val)
 	{
 		Debug.Log ("Submit Score");
-		LeaderBoard.OnAddScoreToLeaderBorad (val);
+		LeaderBoard.OnAddScoreToLeaderBoard (val);
 
 	}
 

@@ -93,7 +93,7 @@ public class GameController : MonoBehaviour {
 		sprites = Resources.LoadAll<Sprite> ("Image/GamePage/buttressBrand/");
 		//Lay Object
 		instance = this;
-		CusstomSelection.GetSetting ();
+		CustomSelection.GetSetting ();
 
 		bestScore = PlayerPrefs.GetInt ("BESTScore", 0);
 		diamond = PlayerPrefs.GetInt ("Diamond", 0);
@@ -253,11 +253,11 @@ public class GameController : MonoBehaviour {
 			gamePlay.SetActive (false);
 			shop.SetActive (true);
 			foreach (ButtressItem item in shop.GetComponentsInChildren<ButtressItem> (true)) {
-				item.getCOmponent ();
+				item.GetComponents ();
 				item.SetImage ();
 			}
 			foreach (ClimberItem item in shop.GetComponentsInChildren<ClimberItem> (true)) {
-				item.getCOmponent ();
+				item.GetComponents ();
 				item.SetImage ();
 			}
 
@@ -284,14 +284,14 @@ public class GameController : MonoBehaviour {
 		// Range(0, 1250) is 0..1249, and % 5 gives 0..4, so listBG needs at least 5 sprites.
 		int value = UnityEngine.Random.Range (0, 1250) % 5;
 		bg.sprite = listBG [value];
-		idButtress = CusstomSelection.idButtress; 
+		idButtress = CustomSelection.idButtress; 
 		// idButtress 0 means random: one of the unlocked buttresses 1..7 is picked. At least one
 		// must be unlocked, or % list.Count divides by zero.
 		if (idButtress == 0) {
 			idButtress = 1;
 			List<int> list = new List<int> ();
-			for (int i = 0; i < CusstomSelection.OPEN_BUTTRESS.Length; i++) {
-				if (CusstomSelection.OPEN_BUTTRESS [i]) {
+			for (int i = 0; i < CustomSelection.OPEN_BUTTRESS.Length; i++) {
+				if (CustomSelection.OPEN_BUTTRESS [i]) {
 					list.Add (i + 1);
 				}
 			}
@@ -388,12 +388,12 @@ public class GameController : MonoBehaviour {
 			foreach(Transform temp in climberObject.transform){
 				Destroy (temp.gameObject);
 			}
-			var	climber = Instantiate (Resources.Load ("con vat/" + _climberName[CusstomSelection.idClimber] +
-			                                         "/" + _climberName[CusstomSelection.idClimber])) as GameObject;
+			var	climber = Instantiate (Resources.Load ("con vat/" + _climberName[CustomSelection.idClimber] +
+			                                         "/" + _climberName[CustomSelection.idClimber])) as GameObject;
 			climber.transform.SetParent (climberObject);
 			climber.transform.localScale = Vector3.one;
 			climber.transform.localRotation = Quaternion.identity;
-			climber.transform.localPosition = _climberPosi [CusstomSelection.idClimber];
+			climber.transform.localPosition = _climberPosi [CustomSelection.idClimber];
 
 			climberAnimator = climber.GetComponent<Animator> ();
 			climberObject.localPosition = new Vector3 (0, -180, -5);

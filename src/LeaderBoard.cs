@@ -9,7 +9,7 @@ public class LeaderBoard
 		Social.localUser.Authenticate (success => Debug.Log ("Login : " + success));
 	}
 
-	public static void OnAddScoreToLeaderBorad (int score)
+	public static void OnAddScoreToLeaderBoard (int score)
 	{
 		Social.ReportScore (score, idLeaderBoard, success => Debug.Log ("Score " + score + " reported : " + success));
 	}

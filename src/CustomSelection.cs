@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CusstomSelection
+public class CustomSelection
 {
 	// The chosen buttress (0 = random among the unlocked ones) and climber.
 	public static int idButtress = 1;
